@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class CharacterDatabase : MonoBehaviour {
+  private CharacterData[] characterDatas;
+
+  /// <summary>
+  /// Linear search by exact name; returns null when nothing matches.
+  /// </summary>
+  public CharacterData GetCharacterData (string characterName) {
+    foreach (CharacterData characterData in characterDatas) {
+      if (characterData.name == characterName) {
+        return characterData;
+      }
+    }
+    return null;
+  }
+
+  public class CharacterData {
+    public string name;
+    public string location;
+  }
+}

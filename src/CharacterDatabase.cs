@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class CharacterDatabase : MonoBehaviour {
-  private CharacterData[] characterDatas;
+  public CharacterData[] characterDatas;
 
   /// <summary>
   /// Linear search by exact name; returns null when nothing matches.
@@ -15,6 +15,7 @@ public class CharacterDatabase : MonoBehaviour {
     return null;
   }
 
+  [System.Serializable]
   public class CharacterData {
     public string name;
     public string location;

@@ -183,7 +183,7 @@ public class Entity : MonoBehaviour {
 		Entity e = null;
 
 		foreach (string type in types) {
-			Entity result = CollideAt(position, new string[] { type });
+			Entity result = CollideAt((Type)System.Enum.Parse(typeof(Type), type), position);
 			if(result != null) {
 				return result;
 			}
@@ -304,12 +304,12 @@ public class Entity : MonoBehaviour {
 	/// <summary>
 	/// X is resolved fully before Y, so a blocked horizontal move never cancels the vertical one.
 	/// </summary>
-	public void Move(Vector3 amount, System.Action<Entity> OnCollideX, System.Action<Entity> OnCollideY) {
+	public void Move(Vector3 amount, System.Action<Entity> OnCollideX = null, System.Action<Entity> OnCollideY = null) {
 		MoveX(amount.x, OnCollideX);
 		MoveY(amount.y, OnCollideY);
 	}
 
-	public bool MoveX(float amount, System.Action<Entity> onCollideX) {
+	public bool MoveX(float amount, System.Action<Entity> onCollideX = null) {
 		moving.x = amount;
 
 		// Movement is split into steps of at most moveStep, floored at 0.001 so the loop ends;
@@ -343,7 +343,7 @@ public class Entity : MonoBehaviour {
 		return false;
 	}
 	
-	public bool MoveY(float amount, System.Action<Entity> onCollideY) {
+	public bool MoveY(float amount, System.Action<Entity> onCollideY = null) {
 		moving.y = amount;
 		
 		float moveStep = Global.constants.moveStep;

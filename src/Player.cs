@@ -477,7 +477,7 @@ public class Player : StateMonoBehaviour
 		if (character.interactDir != Vector3.zero) {
 			Vector3 diff = transform.position - character.transform.position;
 			float targetX = character.transform.position.x + Mathf.Sign(diff.x) * 1.75f;
-			spriteAnimator.FlipTo(Mathf.Sign(targetX));
+			spriteAnimator.FlipTo(targetX - transform.position.x);
 			spriteAnimator.Play("Walk");
 			while (true) {
 				if (diff.x < 0f) {

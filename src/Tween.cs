@@ -1,6 +1,83 @@
 using UnityEngine;
 
 /// <summary>
+/// Starts tweens by adding the matching Tween component to an object; each begins from the
+/// object's current value.
+/// </summary>
+public static class Tween {
+	public enum EaseType {
+		Linear, SineOut, BackOut
+	}
+
+	const float backOutOvershoot = 1.70158f;
+
+	/// <summary>
+	/// Maps progress t in 0..1 to eased progress, 0 at t = 0 and 1 at t = 1; BackOut passes 1 before
+	/// settling.
+	/// </summary>
+	public static float EaseValue(EaseType easeType, float t) {
+		switch (easeType) {
+		case EaseType.SineOut:
+			return Mathf.Sin(t * Mathf.PI / 2f);
+		case EaseType.BackOut:
+			t -= 1f;
+			return t * t * ((backOutOvershoot + 1f) * t + backOutOvershoot) + 1f;
+		default:
+			return t;
+		}
+	}
+
+	public static void MoveTo(GameObject gameObject, Vector3 to, float time, EaseType easeType, bool isLocal = false) {
+		TweenMove tween = gameObject.AddComponent<TweenMove>();
+		tween.start = isLocal ? gameObject.transform.localPosition : gameObject.transform.position;
+		tween.end = to;
+		tween.time = time;
+		tween.easeType = easeType;
+		tween.isLocal = isLocal;
+	}
+
+	public static void ScaleTo(GameObject gameObject, Vector3 to, float time, EaseType easeType) {
+		TweenScale tween = gameObject.AddComponent<TweenScale>();
+		tween.start = gameObject.transform.localScale;
+		tween.end = to;
+		tween.time = time;
+		tween.easeType = easeType;
+	}
+
+	/// <summary>
+	/// Jumps the scale to from and eases it back to the scale it had.
+	/// </summary>
+	public static void ScaleFrom(GameObject gameObject, Vector3 from, float time, EaseType easeType) {
+		Vector3 to = gameObject.transform.localScale;
+		gameObject.transform.localScale = from;
+		ScaleTo(gameObject, to, time, easeType);
+	}
+
+	public static void RotateTo(GameObject gameObject, Vector3 eulerAngles, float time, EaseType easeType, bool isLocal) {
+		TweenRotate tween = gameObject.AddComponent<TweenRotate>();
+		tween.start = isLocal ? gameObject.transform.localRotation : gameObject.transform.rotation;
+		tween.end = Quaternion.Euler(eulerAngles);
+		tween.time = time;
+		tween.easeType = easeType;
+		tween.isLocal = isLocal;
+	}
+
+	public static void SpriteColorTo(GameObject gameObject, Color to, float time, EaseType easeType) {
+		TweenSpriteColor tween = gameObject.AddComponent<TweenSpriteColor>();
+		tween.start = gameObject.GetComponent<SpriteRenderer>().color;
+		tween.end = to;
+		tween.time = time;
+		tween.easeType = easeType;
+	}
+
+	public static void Stop(GameObject gameObject) {
+		foreach (TweenBase tween in gameObject.GetComponents<TweenBase>()) {
+			Object.Destroy(tween);
+		}
+	}
+}
+
+/// <summary>
 /// Shared base type for the tween components. It adds no behaviour.
 /// </summary>
 public class TweenBase : MonoBehaviour
@@ -56,7 +133,7 @@ public class TweenWobbler : TweenBase
 		if (timer > time) timer = time;
 		// Progress runs from 0 to 1 and then holds at 1, because this tween never removes itself.
 		float value = timer/time;
-		transform.localScale = start + (Mathf.Sin(value * Mathf.PI * 2.0f) * Vector3.right * (1.0f-value)) + (Mathf.Sin(value * Mathf.PI * 2.0f + Mathf.PI) * Vector3.right * (1.0f-value));
+		transform.localScale = start + (Mathf.Sin(value * Mathf.PI * 2.0f) * Vector3.right * (1.0f-value)) + (Mathf.Sin(value * Mathf.PI * 2.0f + Mathf.PI) * Vector3.up * (1.0f-value));
 	}
 }
 

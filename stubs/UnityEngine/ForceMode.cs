@@ -1,0 +1,4 @@
+// Stands in for the Unity engine: how a force is applied.
+namespace UnityEngine {
+	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+}

@@ -1,0 +1,6 @@
+// Stands in for the Unity engine: holds the mesh of its object.
+namespace UnityEngine {
+	public class MeshFilter : Component {
+		public Mesh mesh;
+	}
+}

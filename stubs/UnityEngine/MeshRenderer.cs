@@ -1,0 +1,5 @@
+// Stands in for the Unity engine: a mesh renderer; nothing is drawn.
+namespace UnityEngine {
+	public class MeshRenderer : Renderer {
+	}
+}

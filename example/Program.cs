@@ -75,7 +75,7 @@ public static class Program {
 	public static void BuildLevel(string otherLevel, float linkX, float linkDirection) {
 		BuildGlobal();
 		BuildCamera();
-		Box("Ground", Entity.Type.Obstruction, new Vector3(0f, -0.5f, 0f), 40f, 1f);
+		Box("Ground", Entity.Type.Obstruction, new Vector3(0f, -0.5f, 0f), 40f, 1f).surfaceSoundType = SurfaceSoundType.Normal;
 		BuildPlayer(new Vector3(0f, 0.5f, 0f));
 		SceneLink link = Box("To " + otherLevel, Entity.Type.SceneLink, new Vector3(linkX, 1f, 0f), 2f, 2f).gameObject.AddComponent<SceneLink>();
 		link.sceneName = otherLevel;
@@ -148,11 +148,9 @@ public static class Program {
 	}
 
 	public static Player BuildPlayer(Vector3 position) {
-		GameObject gameObject = new GameObject("Player");
-		gameObject.transform.position = position;
-		Entity entity = gameObject.AddComponent<Entity>();
-		entity.type = Entity.Type.Player;
-		entity.collideBox = new BoundingBox { width = 1f, height = 2f, y = 1f };
+		Entity entity = Box("Player", Entity.Type.Player, position, 1f, 2f);
+		entity.collideBox.y = 1f;
+		GameObject gameObject = entity.gameObject;
 		GameObject pivot = Child(gameObject, "Pivot");
 		SpriteRenderer spriteRenderer = Child(pivot, "Sprite").AddComponent<SpriteRenderer>();
 		Animate(gameObject, Animation("Idle", 2, 2f, true), Animation("Walk", 8, 12f, true, "OnWalkStep", 4), Animation("Run", 16, 20f, true, "OnRunStep", 8),

@@ -10,6 +10,9 @@ public class Mailbox : StateMonoBehaviour {
 	void Awake() {
 		entity = GetComponentInChildren<Entity>();
 		spriteAnimator = GetComponent<SpriteAnimator>();
+	}
+
+	void Start() {
 		SetState(Normal);
 	}
 

@@ -176,6 +176,7 @@ public class Music : MonoBehaviour {
 
 	public void FadeIn(float time) {
 		audio.volume = 0f;
+		fader = 0f;
 		// A time of 0 makes the speed infinite, so the fade completes on the next frame.
 		fadeSpeed = 1f / time;
 		fadeState = FadeState.In;

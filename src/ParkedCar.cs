@@ -16,6 +16,9 @@ public class ParkedCar : StateMonoBehaviour {
 
 	void Awake() {
 		originalTopPosition = top.localPosition;
+	}
+
+	void Start() {
 		SetState(Normal);
 	}
 

@@ -54,12 +54,9 @@ public class SFX : MonoBehaviour {
 	}
 
 	public void PlayCharacterVoiceSound(Character character, int index) {
-		if (character == null || characterSounds == null) {
-			return;
-		}
 		foreach (CharacterSounds sounds in characterSounds) {
 			if (sounds.name == character.gameObject.name) {
-				if (sounds.voices != null && index >= 0 && index < sounds.voices.Length) {
+				if (index < sounds.voices.Length) {
 					Play(sounds.voices[index], character.transform.position);
 				}
 				return;
@@ -68,20 +65,15 @@ public class SFX : MonoBehaviour {
 	}
 
 	private SurfaceSounds GetSurfaceSounds(SurfaceSoundType type) {
-		if (surfaceSounds != null) {
-			foreach (SurfaceSounds sounds in surfaceSounds) {
-				if (sounds.type == type) {
-					return sounds;
-				}
+		foreach (SurfaceSounds sounds in surfaceSounds) {
+			if (sounds.type == type) {
+				return sounds;
 			}
 		}
 		return null;
 	}
 
 	private static AudioClip PickOne(AudioClip[] clips) {
-		if (clips == null || clips.Length == 0) {
-			return null;
-		}
-		return clips[Random.Range(0, clips.Length)];
+		return clips.Length > 0 ? clips[Random.Range(0, clips.Length)] : null;
 	}
 }

@@ -38,7 +38,7 @@ public class SpriteAnimator : MonoBehaviour {
 	}
 
 	void Update() {
-		if (currentAnimation == null || !playing) {
+		if (!playing) {
 			return;
 		}
 		frameTimer += Time.deltaTime * currentAnimation.framesPerSecond;
@@ -55,31 +55,19 @@ public class SpriteAnimator : MonoBehaviour {
 	}
 
 	public void Play(string name) {
-		Animation animation = Find(name);
-		if (animation != null && !IsPlaying(name)) {
-			Begin(animation, animation.loop, 0);
-		}
+		Begin(name, null, 0, false);
 	}
 
 	public void Play(string name, bool loop) {
-		Animation animation = Find(name);
-		if (animation != null && !IsPlaying(name)) {
-			Begin(animation, loop, 0);
-		}
+		Begin(name, loop, 0, false);
 	}
 
 	public void ForcePlay(string name) {
-		Animation animation = Find(name);
-		if (animation != null) {
-			Begin(animation, animation.loop, 0);
-		}
+		Begin(name, null, 0, true);
 	}
 
 	public void ForcePlay(string name, bool loop) {
-		Animation animation = Find(name);
-		if (animation != null) {
-			Begin(animation, loop, 0);
-		}
+		Begin(name, loop, 0, true);
 	}
 
 	/// <summary>
@@ -87,14 +75,7 @@ public class SpriteAnimator : MonoBehaviour {
 	/// otherwise the same as Play(name).
 	/// </summary>
 	public void SlipPlay(string name, int frame, string from) {
-		if (!IsPlaying(from)) {
-			Play(name);
-			return;
-		}
-		Animation animation = Find(name);
-		if (animation != null) {
-			Begin(animation, animation.loop, frame);
-		}
+		Begin(name, null, IsPlaying(from) ? frame : 0, IsPlaying(from));
 	}
 
 	public bool IsPlaying(string name) {
@@ -122,37 +103,34 @@ public class SpriteAnimator : MonoBehaviour {
 	}
 
 	private Animation Find(string name) {
-		if (animations != null) {
-			foreach (Animation animation in animations) {
-				if (animation.name == name) {
-					return animation;
-				}
+		foreach (Animation animation in animations) {
+			if (animation.name == name) {
+				return animation;
 			}
 		}
 		Debug.LogWarning("SpriteAnimator on " + gameObject.name + " has no animation named " + name);
 		return null;
 	}
 
-	private void Begin(Animation animation, bool loop, int frame) {
+	/// <summary>
+	/// A null loop takes the animation's own; without force an animation already playing goes on.
+	/// </summary>
+	private void Begin(string name, bool? loop, int frame, bool force) {
+		Animation animation = Find(name);
+		if (animation == null || (!force && IsPlaying(name))) {
+			return;
+		}
 		currentAnimation = animation;
-		this.loop = loop;
+		this.loop = loop ?? animation.loop;
 		playing = true;
 		frameTimer = 0f;
-		if (frame >= animation.frames.Length) {
-			frame = animation.frames.Length - 1;
-		}
-		ShowFrame(frame < 0 ? 0 : frame);
+		ShowFrame(frame);
 	}
 
 	private void ShowFrame(int index) {
 		frame = index;
-		if (index >= currentAnimation.frames.Length) {
-			return;
-		}
 		Frame shown = currentAnimation.frames[index];
-		if (spriteRenderer != null) {
-			spriteRenderer.sprite = shown.sprite;
-		}
+		spriteRenderer.sprite = shown.sprite;
 		if (!string.IsNullOrEmpty(shown.message)) {
 			SendMessage(shown.message, SendMessageOptions.DontRequireReceiver);
 		}

@@ -281,7 +281,7 @@ namespace UnityEngine {
 		static void Dispose(Component component) {
 			component.destroyed = true;
 			MonoBehaviour behaviour = component as MonoBehaviour;
-			if (behaviour != null) {
+			if (!ReferenceEquals(behaviour, null)) {
 				behaviours.Remove(behaviour);
 				sleeping.Remove(behaviour);
 				if (behaviour.awoken) {

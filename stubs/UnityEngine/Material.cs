@@ -11,6 +11,5 @@ namespace UnityEngine {
 		public Material(Shader shader) { this.shader = shader; }
 
 		public void SetColor(string propertyName, Color value) { colors[propertyName] = value; }
-		public Color GetColor(string propertyName) { return colors[propertyName]; }
 	}
 }

@@ -17,12 +17,12 @@ public static class Level {
 		Host.Frame(Program.frameTime);
 	}
 
-	/// <summary>Global, camera, ground from x -20 to 20 with its top at 0, and the player at x.</summary>
-	public static void Basic(float x = 0f) {
+	/// <summary>Global, camera, ground from x -20 to 20 with its top at 0, and the player at (x, y).</summary>
+	public static void Basic(float x = 0f, float y = 0.5f) {
 		Program.BuildGlobal();
 		Program.BuildCamera();
 		Program.Box("Ground", Entity.Type.Obstruction, new Vector3(0f, -0.5f, 0f), 40f, 1f);
-		Program.BuildPlayer(new Vector3(x, 0.5f, 0f));
+		Program.BuildPlayer(new Vector3(x, y, 0f));
 	}
 
 	public static void Frames(int count) {

@@ -11,10 +11,7 @@ public class PlayerTests {
 	/// <summary>Level.Basic with the player at (x, y) and more built, run two frames so a player on the ground stands.</summary>
 	internal static void Load(float x = 0f, float y = 0.5f, Action more = null) {
 		Level.Load(() => {
-			Program.BuildGlobal();
-			Program.BuildCamera();
-			Program.Box("Ground", Entity.Type.Obstruction, new Vector3(0f, -0.5f, 0f), 40f, 1f);
-			Program.BuildPlayer(new Vector3(x, y, 0f));
+			Level.Basic(x, y);
 			if (more != null) {
 				more();
 			}

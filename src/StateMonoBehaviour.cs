@@ -12,13 +12,12 @@ public class StateMonoBehaviour : MonoBehaviour {
 	public void SetState(System.Func<IEnumerator> state) {
 		if (stateCoroutine != null) {
 			StopCoroutine(stateCoroutine);
-			stateCoroutine = null;
 		}
 		int count = ++stateCount;
 		Coroutine coroutine = StartCoroutine(state());
 		if (count == stateCount) {
 			stateCoroutine = coroutine;
-		} else if (coroutine != null) {
+		} else {
 			StopCoroutine(coroutine);
 		}
 	}

@@ -109,9 +109,7 @@ namespace UnityEngine {
 
 		/// <summary>Calls the method of that name, private ones too, on every behaviour of this object.</summary>
 		public void SendMessage(string methodName, object value, SendMessageOptions options) {
-			if (!Receive(methodName, value) && options == SendMessageOptions.RequireReceiver) {
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-			}
+			Require(Receive(methodName, value), methodName, options);
 		}
 
 		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) {
@@ -119,6 +117,10 @@ namespace UnityEngine {
 			for (Transform t = transform; t != null; t = t.parent) {
 				received |= t.gameObject.Receive(methodName, value);
 			}
+			Require(received, methodName, options);
+		}
+
+		static void Require(bool received, string methodName, SendMessageOptions options) {
 			if (!received && options == SendMessageOptions.RequireReceiver) {
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 			}

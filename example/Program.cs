@@ -103,7 +103,9 @@ public static class Program {
 		sfx.characterSounds = new SFX.CharacterSounds[] { new SFX.CharacterSounds { name = "Mia", voices = new AudioClip[] { Clip("blip", 0.05f), Clip("blop", 0.05f) } } };
 		GameObject textLayer = Child(global, "TextLayer");
 		textLayer.transform.position = new Vector3(0f, 100f, 0f);
-		textLayer.AddComponent<TextLayer>().camera = Child(textLayer, "TextCamera").AddComponent<Camera>();
+		GameObject textCamera = Child(textLayer, "TextCamera");
+		textCamera.transform.localPosition = new Vector3(0f, 0f, -10f);
+		textLayer.AddComponent<TextLayer>().camera = textCamera.AddComponent<Camera>();
 		Child(global, "Twine").AddComponent<Twine>();
 		Input8 input = Child(global, "Input8").AddComponent<Input8>();
 		input.deadZone = 0.2f;

@@ -113,15 +113,19 @@ public class SpriteAnimator : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// A null loop takes the animation's own; without force an animation already playing goes on.
+	/// A null loop takes the animation's own; without force an animation already playing goes on
+	/// from its frame, taking the loop again.
 	/// </summary>
 	private void Begin(string name, bool? loop, int frame, bool force) {
 		Animation animation = Find(name);
-		if (animation == null || (!force && IsPlaying(name))) {
+		if (animation == null) {
+			return;
+		}
+		this.loop = loop ?? animation.loop;
+		if (!force && IsPlaying(name)) {
 			return;
 		}
 		currentAnimation = animation;
-		this.loop = loop ?? animation.loop;
 		playing = true;
 		frameTimer = 0f;
 		ShowFrame(frame);

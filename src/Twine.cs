@@ -154,6 +154,6 @@ public class Twine : MonoBehaviour {
 	}
 
 	private bool IsClicked(WordBubble bubble) {
-		return Input.GetMouseButtonDown(0) && bubble.IsPointInRect(Global.GetWorldPosition(Input.mousePosition, Global.textLayer.camera));
+		return Input.GetMouseButtonDown(0) && bubble.IsPointInRect(Global.GetWorldPosition(Input.mousePosition, bubble.positionType == WordBubble.PositionType.InWorld ? null : Global.textLayer.camera));
 	}
 }

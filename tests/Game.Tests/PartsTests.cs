@@ -108,7 +108,10 @@ public class PartsTests {
 		animator.Play("Walk");
 		Level.Frames(12);
 		Assert.Equal(2, Shown(animator));
+		animator.Play("Walk", false);
+		Assert.False(animator.loop);
 		animator.Play("Walk");
+		Assert.True(animator.loop);
 		Assert.Equal(2, Shown(animator));
 		Level.Frames(11);
 		Assert.Equal(0, Shown(animator));

@@ -57,6 +57,33 @@ public class TalkTests {
 		Assert.True(X() > x + 1f);
 	}
 
+	static void Click(Camera camera, float offsetX) {
+		Vector3 spot = camera.WorldToScreenPoint(((WordBubble)Object.FindObjectOfType(typeof(WordBubble))).transform.position) + new Vector3(offsetX, 0f, 0f);
+		Host.SetMouse(spot, true);
+		Level.Frames(1);
+		Host.SetMouse(spot, false);
+		Level.Frames(40);
+	}
+
+	[Fact]
+	public void AClickOnABubbleThroughItsCameraAdvancesItOnceItHasScrolled() {
+		foreach (WordBubble.PositionType type in new[] { WordBubble.PositionType.InWorld, WordBubble.PositionType.WholeBubble }) {
+			SceneTests.Street();
+			Global.prefabs.wordBubble.positionType = type;
+			Camera camera = type == WordBubble.PositionType.InWorld ? Camera.main : Global.textLayer.camera;
+			Level.Hold(40, KeyCode.RightArrow);
+			Level.Frames(30);
+			Level.Press(KeyCode.E);
+			Level.Frames(25);
+			Click(camera, 0f);
+			Assert.Equal("Hello! Out for a walk?|", Said());
+			Click(camera, 200f);
+			Assert.Equal("Hello! Out for a walk?|", Said());
+			Click(camera, 0f);
+			Assert.StartsWith("The hill", Said());
+		}
+	}
+
 	[Fact]
 	public void APlayerBackingAwayFromACharacterFacesTheWayItWalks() {
 		Level.Load(() => {

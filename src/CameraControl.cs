@@ -48,6 +48,7 @@ public class CameraControl : MonoBehaviour {
   public void SetPosition (Vector3 position, float time = 0f, Tween.EaseType easeType = Tween.EaseType.Linear) {
     var cameraPosition = new Vector3 (position.x, position.y, 0f);
     var zoom = new Vector3 (0f, 0f, position.z);
+    zoomTarget = position.z;
     if (time == 0) {
       transform.position = cameraPosition;
       mainCamera.transform.localPosition = zoom;

@@ -428,6 +428,7 @@ public class Entity : MonoBehaviour {
 		collidedEntity = CollideAt(Type.Obstruction, position);
 		if (collidedEntity == null) {
 			Collider[] c = Physics.OverlapSphere(position + (Vector3)radiusOffset, radius, layerMaskObstruction);
+			bool plainCollider = false;
 			foreach(Collider collideCollider in c) {
 				collidedEntity = collideCollider.GetComponent<Entity>();
 				if (collidedEntity != null) {
@@ -439,20 +440,19 @@ public class Entity : MonoBehaviour {
 						if((collidedEntity.oneWay && position.y - oldPosition.y > 0) ||
 							(ignoreOneWay && collidedEntity.oneWay && !collidedEntity.noFallThrough)) {
 							collidedEntity = null;
-							return false;
+							continue;
 						}
 						return true;
 					}
 
 					collidedEntity = null;
-					return false;
+				}
+				else {
+					plainCollider = true;
 				}
 			}
 			// Colliders without an Entity component still block.
-			if(c.Length > 0) {
-				return true;
-			}
-			return false;
+			return plainCollider;
 		}
 		return true;
 	}

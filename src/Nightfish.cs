@@ -24,8 +24,8 @@ public class Nightfish : StateMonoBehaviour {
 			pos.y = y + Mathf.Sin(waveTimer * waveSpeed + waveTimerOffset) * waveMagnitude;
 			transform.position = pos;
 
-			// With waveTimerOffset 0, the tilt peaks where the fish crosses its starting height.
-			float up = Mathf.Sin(waveTimer * waveSpeed + Mathf.PI / 2) * upness;
+			// The tilt peaks where the fish crosses the middle of its wave.
+			float up = Mathf.Sin(waveTimer * waveSpeed + waveTimerOffset + Mathf.PI / 2) * upness;
 			// Up 0.2 gives (0.2, 0.8); the direction is used, not the length.
 			transform.up = Vector3.up * (1f - up) + Vector3.right * up;
 

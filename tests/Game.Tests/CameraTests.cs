@@ -55,7 +55,7 @@ public class CameraTests {
 	}
 
 	[Fact]
-	public void AZoomEntityZoomsAndOffsetsTheCamera() {
+	public void AZoomEntityZoomsAndOffsetsTheCameraAndASetZoomHolds() {
 		Level.Load(() => {
 			Level.Basic();
 			Zoom zoom = Program.Box("Zoom", Entity.Type.Zoom, new Vector3(0f, 1f, 0f), 4f, 2f).gameObject.AddComponent<Zoom>();
@@ -68,6 +68,10 @@ public class CameraTests {
 		Level.Frames(240);
 		Assert.Equal(-6f, Cam.z, 2);
 		Assert.Equal(At.y + 2f, Cam.y, 2);
+		Level.Hold(60, KeyCode.RightArrow);
+		Global.cameraControl.SetPosition(new Vector3(Cam.x, Cam.y, -4f));
+		Level.Frames(60);
+		Assert.Equal(-4f, Cam.z);
 	}
 
 	/// <summary>The farthest the camera strays from rest over that many frames.</summary>

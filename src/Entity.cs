@@ -75,8 +75,8 @@ public class Entity : MonoBehaviour {
 		allEntities.Add(this);
 		collideBox.transform = transform;
 		touchBox.transform = transform;
-		stepX = new StepAction(this.StepX);
-		stepY = new StepAction(this.StepY);
+		stepX = StepX;
+		stepY = StepY;
 		// Bit mask with only the Obstruction layer set, used by the sphere queries against mesh
 		// colliders.
 		layerMaskObstruction = 1 << LayerMask.NameToLayer("Obstruction");
@@ -101,7 +101,7 @@ public class Entity : MonoBehaviour {
 			MeshFilter meshFilter = gameObject.AddComponent<MeshFilter>();
 			meshFilter.mesh = Util.GenerateMeshFromPoints(points, Vector3.forward, 0.5f);
 			
-			MeshCollider meshCollider = gameObject.AddComponent<MeshCollider>();
+			gameObject.AddComponent<MeshCollider>();
 		}
 	}
 
@@ -180,8 +180,6 @@ public class Entity : MonoBehaviour {
 	}
 
 	public Entity CollideAt(Vector3 position, params string[] types) {
-		Entity e = null;
-
 		foreach (string type in types) {
 			Entity result = CollideAt((Type)System.Enum.Parse(typeof(Type), type), position);
 			if(result != null) {
@@ -189,7 +187,7 @@ public class Entity : MonoBehaviour {
 			}
 		}
 
-		return e;
+		return null;
 	}
 
 	public static Entity CollideBox(Type type, BoundingBox box, float dirX = 0) {

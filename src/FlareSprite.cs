@@ -26,25 +26,21 @@ public class FlareSprite : MonoBehaviour {
 		transform.position = Global.GetWorldPosition(Input.mousePosition);
 
 		if(entity.Collide(Entity.Type.FlareBlocker)){
-			float alphaCenter = 0;
-			alphaCenter = spriteCenter.color.a;
+			float alphaCenter = spriteCenter.color.a;
 			// MoveTowards changes alpha by at most speed per second and never overshoots the
 			// target.
 			alphaCenter = Mathf.MoveTowards(alphaCenter, minCenterAlpha, speed * Time.deltaTime);
 			spriteCenter.color = new Color(spriteCenter.color.r, spriteCenter.color.g, spriteCenter.color.b, alphaCenter);
 
-			float alphaHalo = 0;
-			alphaHalo = spriteHalo.color.a;
+			float alphaHalo = spriteHalo.color.a;
 			alphaHalo = Mathf.MoveTowards(alphaHalo, minHaloAlpha, speed * Time.deltaTime);
 			spriteHalo.color = new Color(spriteHalo.color.r, spriteHalo.color.g, spriteHalo.color.b, alphaHalo);
 		} else {
-			float alphaCenter = 0;
-			alphaCenter = spriteCenter.color.a;
+			float alphaCenter = spriteCenter.color.a;
 			alphaCenter = Mathf.MoveTowards(alphaCenter, maxCenterAlpha, speed * Time.deltaTime);
 			spriteCenter.color = new Color(spriteCenter.color.r, spriteCenter.color.g, spriteCenter.color.b, alphaCenter);
 			
-			float alphaHalo = 0;
-			alphaHalo = spriteHalo.color.a;
+			float alphaHalo = spriteHalo.color.a;
 			alphaHalo = Mathf.MoveTowards(alphaHalo, maxHaloAlpha, speed * Time.deltaTime);
 			spriteHalo.color = new Color(spriteHalo.color.r, spriteHalo.color.g, spriteHalo.color.b, alphaHalo);
 		}

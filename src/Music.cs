@@ -79,7 +79,7 @@ public class Music : MonoBehaviour {
 			int amountMiliseconds = System.Convert.ToInt32(split[2]);
 			
 			// For example 1:30:500 gives 60 + 30 + 0.5 = 90.5 seconds.
-			float time = (amountMinutes * 60f) + amountSeconds + ((float)amountMiliseconds / 1000f);
+			float time = (amountMinutes * 60f) + amountSeconds + (amountMiliseconds / 1000f);
 			Debug.LogWarning("parsed: " + data + " into: " + amountMinutes + " " + amountSeconds + " " + amountMiliseconds + " total: " + time);
 			return time;
 		}

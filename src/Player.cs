@@ -139,7 +139,6 @@ public class Player : StateMonoBehaviour
 
 		while (true) {
 			Transform obstruction = null;
-			Vector3 localPosition = Vector3.zero;
 			RaycastHit hit;
 			// Sphere cast from half a unit above the pivot, looking down one unit, to find the
 			// obstruction the player stands on.

@@ -84,9 +84,9 @@ public class Entity : MonoBehaviour {
 		GenerateMesh();
 
 		if (showCollideBox) {
-			GameObject r = (GameObject)Instantiate(Global.prefabs.blackSprite, transform.position + new Vector3(collideBox.x, collideBox.y, 0), Quaternion.identity);
-			r.transform.localScale = new Vector3(collideBox.width, collideBox.height, 0);
-			r.transform.parent = transform;
+			GameObject boxSprite = (GameObject)Instantiate(Global.prefabs.blackSprite, transform.position + new Vector3(collideBox.x, collideBox.y, 0), Quaternion.identity);
+			boxSprite.transform.localScale = new Vector3(collideBox.width, collideBox.height, 0);
+			boxSprite.transform.parent = transform;
 		}
 	}
 

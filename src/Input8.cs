@@ -470,11 +470,11 @@ public class Input8 : MonoBehaviour
 	/// </summary>
 	private ButtonEntry GetButtonEntryByName(string name)
 	{
-		foreach (ButtonEntry ge in buttonEntries)
+		foreach (ButtonEntry entry in buttonEntries)
 		{
-			if (ge.name == name)
+			if (entry.name == name)
 			{
-				return ge;
+				return entry;
 			}
 		}
 		Debug.Log("Could not find ButtonEntry named: " + name);
@@ -483,11 +483,11 @@ public class Input8 : MonoBehaviour
 	
 	private AxisEntry GetAxisEntryByName(string name)
 	{
-		foreach (AxisEntry ge in axisEntries)
+		foreach (AxisEntry entry in axisEntries)
 		{
-			if (ge.name == name)
+			if (entry.name == name)
 			{
-				return ge;
+				return entry;
 			}
 		}
 		Debug.Log("Could not find AxisEntry named: " + name);
